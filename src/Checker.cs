@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Collision check for the snake. Its parent must carry a Snake component.
+/// </summary>
+public class Checker : MonoBehaviour {
+    public static Checker Instanse;
+    public bool shield;
+    private Snake snakeComponent;
+
+    private bool havePermission = true;
+
+    void Awake (){
+        Instanse = this;
+        snakeComponent = transform.parent.GetComponent<Snake>();
+    }
+
+    void OnTriggerEnter2D(Collider2D collision){
+        // With the shield on, a border is destroyed instead of ending the game. Tails still kill.
+        if(shield && collision.GetComponent<Collider2D>().tag == "Border"){
+            Destroy(collision.GetComponent<Collider2D>().gameObject);
+        }else if(collision.GetComponent<Collider2D>().tag == "Tail" || collision.GetComponent<Collider2D>().tag == "Border"){
+            // havePermission ensures death and game over run only once, even if several triggers
+            // fire.
+            if(havePermission){
+                snakeComponent.isDied = true;
+                havePermission = false;
+                AudioManager.Instanse.PlayShotSound("Die");
+                GameManager.Instanse.GameOver ();
+            }
+        }
+    }
+}
