@@ -108,7 +108,10 @@ public class Map : MonoBehaviour
   // Use this for initialization
   void Start()
   {
-
+    if (!DataManager.IsArcadeMode)
+    {
+      GenerateFood();
+    }
   }
 
   public void GenerateTails()
