@@ -202,7 +202,7 @@ namespace UnityEngine
     static double time;
     static int frame;
 
-    internal static GameObject[] Live() => all.Where(g => g.activeInHierarchy).ToArray();
+    internal static IEnumerable<GameObject> Live() => all.Where(g => g.activeInHierarchy);
 
     /// <summary>Holds the key down for the next frame.</summary>
     public static void Press(KeyCode key) => keys.Add(key);
