@@ -110,10 +110,11 @@ public static class Host
     foreach (Transform t in Object.FindObjectsOfType<Transform>())
     {
       GameObject g = t.gameObject;
-      if (g.name.EndsWith("Panel") && g.GetComponent<Button>() == null) screen.AppendLine("panel " + g.name);
+      Button button = g.GetComponent<Button>();
+      if (g.name.EndsWith("Panel") && button == null) screen.AppendLine("panel " + g.name);
       if (g.GetComponent<Text>() is Text text) screen.AppendLine(g.name + ": " + text.text);
-      if (g.GetComponent<Button>() is Button button && !button.interactable) screen.AppendLine(g.name + " disabled");
-      if (g.GetComponent<Button>() != null && g.GetComponent<Image>().sprite is Sprite sprite) screen.AppendLine(g.name + ": " + sprite.name);
+      if (button != null && !button.interactable) screen.AppendLine(g.name + " disabled");
+      if (button != null && g.GetComponent<Image>().sprite is Sprite sprite) screen.AppendLine(g.name + ": " + sprite.name);
       if (g.GetComponent<Animator>() is Animator animator && animator.GetBool("ScaleUp")) screen.AppendLine(g.name + " scaled up");
     }
     if (SceneManager.GetActiveScene().buildIndex > 0) Grid(screen);
