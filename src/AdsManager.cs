@@ -49,10 +49,16 @@ public class AdsManager : MonoBehaviour {
   }
   // Use this for initialization
   void Start() {
-    // Only the Android IDs are ever assigned here; the iOS fields are never read in this file.
+    // An iOS build takes the iOS IDs; every other build the Android IDs.
+#if UNITY_IOS
+    bannerID = iOSBannerID;
+    interstitialID = iOSInterstitalID;
+    rewardVideoID = iOSRewardVideoID;
+#else
     bannerID = AndroidBannerID;
     interstitialID = AndroidInterstitalID;
     rewardVideoID = AndroidRewardVideoID;
+#endif
     rewardVideo = RewardBasedVideoAd.Instance;
     // Handlers are added to the shared RewardBasedVideoAd instance, so adding them again would
     // fire them twice.
@@ -123,6 +129,11 @@ public class AdsManager : MonoBehaviour {
 
   public void RequestInterstitialAds()
   {
+    // The ad before this one has shown or is replaced, so it is released.
+    if (interstitial != null)
+    {
+      interstitial.Destroy();
+    }
     interstitial = new InterstitialAd(interstitialID);
     AdRequest request = new AdRequest.Builder()
       .Build();
@@ -196,6 +207,7 @@ public class AdsManager : MonoBehaviour {
     // The service returns a JSON array; stripping the brackets leaves one object for JsonUtility,
     // which cannot parse a top-level array. This also removes any brackets inside string values.
     string newRespone = req.text.Replace("]", string.Empty);
+    req.Dispose();
     newRespone = newRespone.Replace("[", string.Empty);
     SnakeGameAds snakeGameAds = JsonUtility.FromJson<SnakeGameAds>(newRespone);
 

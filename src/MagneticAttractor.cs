@@ -24,7 +24,8 @@ public class MagneticAttractor : MonoBehaviour
             transform.position = Vector2.MoveTowards(transform.position, snakeHead.position, speed * Time.deltaTime);
         }
         else {
-            transform.position = transform.localPosition;
+            // Not attracting: the object stays where it is, wherever its parent stands.
+            transform.position = transform.position;
         }
     }
 }

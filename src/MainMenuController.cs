@@ -458,9 +458,10 @@ public class MainMenuController : MonoBehaviour {
                 DateTime startTime = Convert.ToDateTime(sTime);
                 TimeSpan span  = endTime.Subtract(startTime);
                 TotalMinutes = Math.Round(span.TotalMinutes, 2);
-                // Remaining time on a ten-minute cooldown. After 3 min 15 s it reads "6:45".
-                totalScondes = 60 - span.Seconds;
-                int totalMinut = 9 - span.Minutes;
+                // Remaining time on a ten-minute cooldown. After 3 min 15 s it reads "6:45", after
+                // 2 min "8:0".
+                totalScondes = (60 - span.Seconds) % 60;
+                int totalMinut = 9 - span.Minutes + (span.Seconds == 0 ? 1 : 0);
                 
                 // The cast truncates, so 9.99 minutes still counts as waiting.
                 if ((int)TotalMinutes >= 10){

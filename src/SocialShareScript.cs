@@ -20,6 +20,8 @@ public class SocialShareScript : MonoBehaviour {
         // A file left at this path by an earlier share is removed before sharing.
         if (File.Exists(screenShotPath))
             File.Delete(screenShotPath);
+        // On a phone a bare file name is saved under persistentDataPath, the path shared below.
+        ScreenCapture.CaptureScreenshot(screenShotName);
 
         delayedShare(screenShotPath, msg);
     }
@@ -28,7 +30,7 @@ public class SocialShareScript : MonoBehaviour {
         NativeShare.Share (text,
             screenShotPath,
             string.Empty, string.Empty,
-            "text/plain",
+            "image/png",
             true,
             string.Empty);
     }

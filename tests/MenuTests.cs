@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
@@ -108,6 +109,8 @@ public class MenuTests
     Game.Start();
     Assert.Contains("open https://play.google.com/store/apps/details?id=snake.classic.or.retro.king", Game.Do("RateGameBTN"));
     Assert.Contains("share: Play Classic Retro Snake!", Game.Do("ShareGameBTN"));
+    // The screenshot shared beside the message is there.
+    Assert.True(File.Exists(Application.persistentDataPath + "/screenshodfhfhst.png"));
   }
 
   [Fact]

@@ -43,6 +43,8 @@ namespace GoogleMobileAds.Api
     public InterstitialAd(string adUnitId) { }
     public void LoadAd(AdRequest request) => loaded = true;
     public bool IsLoaded() => loaded;
+    /// <summary>A destroyed ad no longer shows.</summary>
+    public void Destroy() => loaded = false;
 
     /// <summary>An ad shows once; it opens and is closed at once.</summary>
     public void Show()

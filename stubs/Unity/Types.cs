@@ -99,6 +99,17 @@ namespace UnityEngine
     public static void Quit() => quitting?.Invoke();
   }
 
+  public static class ScreenCapture
+  {
+    /// <summary>
+    /// Nothing is rendered, so the picture is a blank white 1x1 PNG; a bare file name is saved under
+    /// persistentDataPath, as on a phone. Unity writes it at the end of the frame; this, at once.
+    /// </summary>
+    public static void CaptureScreenshot(string filename) =>
+      File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename),
+        Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGP4DwABAQEAsTj2FAAAAABJRU5ErkJggg=="));
+  }
+
   public static class Debug
   {
     public static void Log(object message) => Console.WriteLine(message);
@@ -121,7 +132,7 @@ namespace UnityEngine
   }
 
   /// <summary>An HTTP GET; the standard http_proxy setting applies. A coroutine that yields it resumes when it is done.</summary>
-  public class WWW
+  public class WWW : IDisposable
   {
     static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
     readonly Task<string> request;
@@ -129,6 +140,8 @@ namespace UnityEngine
     public bool isDone => request.IsCompleted;
     /// <summary>The body; empty when nothing answered.</summary>
     public string text => request.IsCompletedSuccessfully ? request.Result : string.Empty;
+    /// <summary>Holds nothing past the request, so there is nothing to release.</summary>
+    public void Dispose() { }
   }
 
   public static class JsonUtility
