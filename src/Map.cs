@@ -160,7 +160,7 @@ public class Map : MonoBehaviour
           XPos++;
           break;
         case 'O':
-          GameObject go = Instantiate(TilePrefab, new Vector3(XPos, YPos, 0), Quaternion.identity) as GameObject;
+          GameObject go = Instantiate(TilePrefab, new Vector3(XPos, YPos, 0), Quaternion.identity);
           go.transform.parent = this.gameObject.transform;
           XPos++;
           break;
@@ -271,8 +271,7 @@ public class Map : MonoBehaviour
 
   private GameObject GetCoverObject(GameObject[] prefabArray)
   {    
-    GameObject RaodPrefab1 = prefabArray[Random.Range(0, prefabArray.Length)];
-    return RaodPrefab1;
+    return prefabArray[Random.Range(0, prefabArray.Length)];
   }
 
   private void RandomCoverObjectSelect(GameObject[] prefabArray, Vector2 coverPos, char side)
@@ -287,7 +286,7 @@ public class Map : MonoBehaviour
         if (extractGameObject.name != lastRightCoverName)
         {
           lastRightCoverName = extractGameObject.name;
-          GameObject RaodPrefab = Instantiate(extractGameObject, coverPos, Quaternion.identity) as GameObject;
+          GameObject RaodPrefab = Instantiate(extractGameObject, coverPos, Quaternion.identity);
           RaodPrefab.transform.parent = this.gameObject.transform;
         }
         else
@@ -299,7 +298,7 @@ public class Map : MonoBehaviour
         if (extractGameObject.name != lastLeftCoverName)
         {
           lastLeftCoverName = extractGameObject.name;
-          GameObject RaodPrefab = Instantiate(extractGameObject, coverPos, Quaternion.identity) as GameObject;
+          GameObject RaodPrefab = Instantiate(extractGameObject, coverPos, Quaternion.identity);
           RaodPrefab.transform.parent = this.gameObject.transform;
         }
         else
@@ -309,7 +308,7 @@ public class Map : MonoBehaviour
         break;
       // Centre covers are not checked for repeats.
       default:
-        GameObject Prefab = Instantiate(extractGameObject, coverPos, Quaternion.identity) as GameObject;
+        GameObject Prefab = Instantiate(extractGameObject, coverPos, Quaternion.identity);
         Prefab.transform.parent = this.gameObject.transform;
         break;
     }
@@ -324,8 +323,7 @@ public class Map : MonoBehaviour
     int minY = (int)GameManager.Instanse.bottomPos.y + 2;
     int randomX = Random.Range(minX, maxX);
     int randomY = Random.Range(minY, maxY);
-    Vector2 foodPos = new Vector2(randomX, randomY);
-    return foodPos;
+    return new Vector2(randomX, randomY);
   }
 
   private void GenerateSpawn(Vector3 spawnPos)
