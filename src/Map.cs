@@ -116,8 +116,6 @@ public class Map : MonoBehaviour
 
   public void GenerateTails()
   {
-    int X = 0;
-    int Y = 0;
     for (int i = 0; i < MapLogic.Length; i++)
     {
       if (i == 0)
@@ -145,7 +143,6 @@ public class Map : MonoBehaviour
           // Every cell character, including 'I', moves the cursor one unit right; characters not
           // listed here are skipped without moving it.
           XPos++;
-          X++;
           break;
         case 'L':
           GenerateTileCover(new Vector3(XPos, YPos, 0), 'L');
@@ -167,23 +164,18 @@ public class Map : MonoBehaviour
         case 'I':
 
           XPos++;
-          X++;
           break;
         case 'F':
           Instantiate(FoodPrefab, new Vector3(XPos, YPos, 0), Quaternion.identity);
           XPos++;
-          X++;
           break;
         case 'S':
           GenerateSpawn(new Vector3(XPos, YPos, 0));
           XPos++;
-          X++;
           break;
         case ';':
           YPos++;
           XPos = -12;
-          X = 0;
-          Y++;
           break;
       }
     }
