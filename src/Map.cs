@@ -56,14 +56,14 @@ public class Map : MonoBehaviour
 
   private string MapLogic;
   private string MapName;
-  private bool SnakeStartPos = true;
+  private bool PlaceSnakeHead = true;
   private int startPosY;
   private int endPosY;
 
   private void Awake()
   {
     Instanse = this;
-    // The head exists before GenerateTails moves it to the first 'P' cell.
+    // The head exists before GenerateTiles moves it to the first 'P' cell.
     SnakeHead = Instantiate(SnakeHeadPrefab, new Vector3(-2, -6, 0), Quaternion.identity);
     SnakeHead.name = "Head";
 		// All of these arrays are indexed by SnakeIndex, so each needs an entry for every skin.
@@ -97,7 +97,7 @@ public class Map : MonoBehaviour
       MapLogic = LoadTextFileAsResource(MapName);
       Camera.main.GetComponent<SmoothFollow2D>().target = SnakeHead.transform;
       SetupCamera();
-      GenerateTails();
+      GenerateTiles();
     }
     else
     {
@@ -114,7 +114,7 @@ public class Map : MonoBehaviour
     }
   }
 
-  public void GenerateTails()
+  public void GenerateTiles()
   {
     for (int i = 0; i < MapLogic.Length; i++)
     {
@@ -134,10 +134,10 @@ public class Map : MonoBehaviour
       {
         case 'P':
           // Only the first 'P' places the head; later 'P' cells are empty spaces.
-          if (SnakeStartPos)
+          if (PlaceSnakeHead)
           {
             SnakeHead.transform.position = new Vector2(XPos, YPos);
-            SnakeStartPos = false;
+            PlaceSnakeHead = false;
           }
 
           // Every cell character, including 'I', moves the cursor one unit right; characters not
@@ -157,8 +157,8 @@ public class Map : MonoBehaviour
           XPos++;
           break;
         case 'O':
-          GameObject go = Instantiate(TilePrefab, new Vector3(XPos, YPos, 0), Quaternion.identity);
-          go.transform.parent = this.gameObject.transform;
+          GameObject tile = Instantiate(TilePrefab, new Vector3(XPos, YPos, 0), Quaternion.identity);
+          tile.transform.parent = this.gameObject.transform;
           XPos++;
           break;
         case 'I':
@@ -268,18 +268,18 @@ public class Map : MonoBehaviour
 
   private void RandomCoverObjectSelect(GameObject[] prefabArray, Vector2 coverPos, char side)
   {    
-    GameObject extractGameObject = GetCoverObject(prefabArray);  
+    GameObject coverPrefab = GetCoverObject(prefabArray);  
 
     switch (side)
     {
       case 'R':
         // Rerolls until the name differs from the last right cover, so two neighbours never match;
         // an array whose only prefab is also the last one used recurses without end.
-        if (extractGameObject.name != lastRightCoverName)
+        if (coverPrefab.name != lastRightCoverName)
         {
-          lastRightCoverName = extractGameObject.name;
-          GameObject RaodPrefab = Instantiate(extractGameObject, coverPos, Quaternion.identity);
-          RaodPrefab.transform.parent = this.gameObject.transform;
+          lastRightCoverName = coverPrefab.name;
+          GameObject rightCover = Instantiate(coverPrefab, coverPos, Quaternion.identity);
+          rightCover.transform.parent = this.gameObject.transform;
         }
         else
         {
@@ -287,11 +287,11 @@ public class Map : MonoBehaviour
         }
         break;
       case 'L':
-        if (extractGameObject.name != lastLeftCoverName)
+        if (coverPrefab.name != lastLeftCoverName)
         {
-          lastLeftCoverName = extractGameObject.name;
-          GameObject RaodPrefab = Instantiate(extractGameObject, coverPos, Quaternion.identity);
-          RaodPrefab.transform.parent = this.gameObject.transform;
+          lastLeftCoverName = coverPrefab.name;
+          GameObject leftCover = Instantiate(coverPrefab, coverPos, Quaternion.identity);
+          leftCover.transform.parent = this.gameObject.transform;
         }
         else
         {
@@ -300,8 +300,8 @@ public class Map : MonoBehaviour
         break;
       // Centre covers are not checked for repeats.
       default:
-        GameObject Prefab = Instantiate(extractGameObject, coverPos, Quaternion.identity);
-        Prefab.transform.parent = this.gameObject.transform;
+        GameObject centerCover = Instantiate(coverPrefab, coverPos, Quaternion.identity);
+        centerCover.transform.parent = this.gameObject.transform;
         break;
     }
   }
@@ -341,11 +341,11 @@ public class Map : MonoBehaviour
     
     // Only checks positions against objects tagged "Tail"; an exact Vector2 match means the spot
     // is taken and a new one is drawn.
-    GameObject[] tailsLength = GameObject.FindGameObjectsWithTag("Tail");
+    GameObject[] tails = GameObject.FindGameObjectsWithTag("Tail");
     
-    for (int i = 0; i < tailsLength.Length; i++)
+    for (int i = 0; i < tails.Length; i++)
     {
-      Vector2 gotPos = tailsLength[i].GetComponent<Transform>().position;
+      Vector2 gotPos = tails[i].GetComponent<Transform>().position;
 
       if (FoodPosition == gotPos)
       {
