@@ -67,16 +67,14 @@ public class GameManager : MonoBehaviour {
     /// off.
     /// </summary>
     IEnumerator GameOverFunction(){
-        GameObject[] tailParticleExplosion;
-
-        tailParticleExplosion = GameObject.FindGameObjectsWithTag("Tail");
-        for (int i = 0; i < tailParticleExplosion.Length; i++){
-            if(tailParticleExplosion[i].name != "Head"){
-                tailParticleExplosion[i].GetComponent<SpriteRenderer>().enabled = false;
-                tailParticleExplosion[i].GetComponentInChildren<ParticleSystem>().Play();
+        GameObject[] tails = GameObject.FindGameObjectsWithTag("Tail");
+        for (int i = 0; i < tails.Length; i++){
+            if(tails[i].name != "Head"){
+                tails[i].GetComponent<SpriteRenderer>().enabled = false;
+                tails[i].GetComponentInChildren<ParticleSystem>().Play();
             }else{
-                tailParticleExplosion[i].transform.localScale = new Vector3(0,0,0);
-                tailParticleExplosion[i].GetComponentInChildren<ParticleSystem>().Play();
+                tails[i].transform.localScale = new Vector3(0,0,0);
+                tails[i].GetComponentInChildren<ParticleSystem>().Play();
             }
         }
 
@@ -191,24 +189,20 @@ public class GameManager : MonoBehaviour {
 
         if(DataManager.GameMode == 1 && !DataManager.IsArcadeMode){
             //Top frame
-            Transform topFrame;
-            topFrame = Instantiate (top_frame, topPos, Quaternion.identity);
+            Transform topFrame = Instantiate (top_frame, topPos, Quaternion.identity);
             // Setting parent keeps the world position just computed.
             topFrame.parent = frame_container;
 
             //Bottom frame
-            Transform bottomFrame;
-            bottomFrame = Instantiate (bottom_frame, bottomPos, Quaternion.identity);
+            Transform bottomFrame = Instantiate (bottom_frame, bottomPos, Quaternion.identity);
             bottomFrame.parent = frame_container;  
 
             //right frame
-            Transform rightFrame;
-            rightFrame = Instantiate (right_frame, rightPos, Quaternion.identity);
+            Transform rightFrame = Instantiate (right_frame, rightPos, Quaternion.identity);
             rightFrame.parent = frame_container;
 
             //left frame
-            Transform leftFrame;
-            leftFrame = Instantiate (left_frame, leftPos, Quaternion.identity);
+            Transform leftFrame = Instantiate (left_frame, leftPos, Quaternion.identity);
             leftFrame.parent = frame_container;  
         }      
     }
