@@ -116,11 +116,11 @@ public class AdsManager : MonoBehaviour {
     // Throws if RequestInterstitialAds has not run yet, since interstitial starts null.
     if (interstitial.IsLoaded())
     {
-      // With priority 5, k is 0 to 998 and 200 of those 999 values are multiples of 5, so about
-      // one call in five shows the ad.
-      int k = Random.Range(0, 999);
+      // With priority 5, randomValue is 0 to 998 and 200 of those 999 values are multiples of 5, so
+      // about one call in five shows the ad.
+      int randomValue = Random.Range(0, 999);
       // A priority of zero makes the modulo throw unless isCompalusory short-circuits first.
-      if (isCompalusory || k % DataManager.AdsPriority == 0)
+      if (isCompalusory || randomValue % DataManager.AdsPriority == 0)
       {
         interstitial.Show();
       }

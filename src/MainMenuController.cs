@@ -54,8 +54,8 @@ public class MainMenuController : MonoBehaviour {
         Instanse = this;
         // The key is spelled "ckeckSoundPlay" and must match SoundBTN. The default of 1 means
         // sound is on for a first run.
-        int permissionStatus = PlayerPrefs.GetInt("ckeckSoundPlay", 1);
-        if(permissionStatus == 1){
+        int soundStatus = PlayerPrefs.GetInt("ckeckSoundPlay", 1);
+        if(soundStatus == 1){
             DataManager.CheckSoundPlay = true;
         }else{
             DataManager.CheckSoundPlay = false;
@@ -226,16 +226,16 @@ public class MainMenuController : MonoBehaviour {
             distance [i] = Mathf.Abs(distReposition [i]);
             
             if (distReposition [i] > 800f) {
-                float distanceAmount = btn[i].GetComponent<RectTransform>().anchoredPosition.x;
+                float curX = btn[i].GetComponent<RectTransform>().anchoredPosition.x;
                 float curY = btn[i].GetComponent<RectTransform>().anchoredPosition.y;
-                Vector2 newAnchoredPos = new Vector2(distanceAmount + (btnLength * btnDistance), curY);
+                Vector2 newAnchoredPos = new Vector2(curX + (btnLength * btnDistance), curY);
                 btn[i].GetComponent<RectTransform>().anchoredPosition = newAnchoredPos;
             }
 
             if (distReposition [i] < -800f){
-                float distanceAmount = btn[i].GetComponent<RectTransform>().anchoredPosition.x;
+                float curX = btn[i].GetComponent<RectTransform>().anchoredPosition.x;
                 float curY = btn[i].GetComponent<RectTransform>().anchoredPosition.y;
-                Vector2 newAnchoredPos = new Vector2(distanceAmount - (btnLength * btnDistance), curY);
+                Vector2 newAnchoredPos = new Vector2(curX - (btnLength * btnDistance), curY);
                 btn[i].GetComponent<RectTransform>().anchoredPosition = newAnchoredPos;
             }
         }
