@@ -18,9 +18,9 @@ public class Checker : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D collision){
         // With the shield on, a border is destroyed instead of ending the game. Tails still kill.
-        if(shield && collision.GetComponent<Collider2D>().tag == "Border"){
-            Destroy(collision.GetComponent<Collider2D>().gameObject);
-        }else if(collision.GetComponent<Collider2D>().tag == "Tail" || collision.GetComponent<Collider2D>().tag == "Border"){
+        if(shield && collision.tag == "Border"){
+            Destroy(collision.gameObject);
+        }else if(collision.tag == "Tail" || collision.tag == "Border"){
             // havePermission ensures death and game over run only once, even if several triggers
             // fire.
             if(havePermission){
